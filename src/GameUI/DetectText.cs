@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace GameUI
+{
+    public class DetectText : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,4 @@
+namespace Tools.Pathfinding
+{
+    public delegate void UnityEvents();
+}

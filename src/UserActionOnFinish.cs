@@ -1,0 +1,9 @@
+public enum UserActionOnFinish
+{
+    Nothing,
+    NextLevel,
+    PlayBonusAgain,
+    TryAgain,
+    Exit,
+    CompleteSeason
+}
