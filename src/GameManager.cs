@@ -548,7 +548,6 @@ public partial class GameManager : MonoBehaviour
     
     void Update()
     {
-        var fpsCalculator = 1 / Time.deltaTime;
         onUpdate?.Invoke();
     }
     
