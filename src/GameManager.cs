@@ -155,18 +155,18 @@ public partial class GameManager : MonoBehaviour
         if (firebaseLevels != null)
             AddFireBaseLevels(firebaseLevels.levels, ids);
 
-        var strGoldPoints = FirebaseController.LevelWinPoints.Split(',');
+        var winPointStrings = FirebaseController.LevelWinPoints.Split(',');
         LevelWinPoints = new List<int>();
 
-        foreach (var golPoint in strGoldPoints)
+        foreach (var winPoint in winPointStrings)
         {
-            if (int.TryParse(golPoint, out var result))
+            if (int.TryParse(winPoint, out var result))
             {
                 LevelWinPoints.Add(result);
             }
             else
             {
-                Debug.LogWarning("Level win point error: " + golPoint);    
+                Debug.LogWarning("Level win point error: " + winPoint);    
             }
         }
 
@@ -193,8 +193,8 @@ public partial class GameManager : MonoBehaviour
             FirebaseController.ExcludedLevelIds = "-1";
         }
         
-        var levelIdsArr = FirebaseController.ExcludedLevelIds.Split(',');
-        foreach (var s in levelIdsArr)
+        var excludedLevelIdsArr = FirebaseController.ExcludedLevelIds.Split(',');
+        foreach (var s in excludedLevelIdsArr)
         {
             if (int.TryParse(s, out var result))
             {
@@ -233,22 +233,22 @@ public partial class GameManager : MonoBehaviour
     /// </summary>
     public void AddFireBaseLevels(List<Level> firebaseLevels, List<int> fireBaseLevelsOrder)
     {
-        var fireBaseLevels = new List<Level>();
+        var orderedLevels = new List<Level>();
         foreach (var levelId in fireBaseLevelsOrder)
         {
             // Find returns null for an unknown id. These nulls are kept here so the index still
             // matches the LevelList position, and they are skipped below.
-            fireBaseLevels.Add(firebaseLevels.Find(level => level.levelId == levelId));
+            orderedLevels.Add(firebaseLevels.Find(level => level.levelId == levelId));
         }
 
         var offset = FirebaseController.StartFromRandomLevels ? 100 : 0;
         
-        for (var index = 0; index < fireBaseLevels.Count; index++)
+        for (var index = 0; index < orderedLevels.Count; index++)
         {
-            var fireBaseLevel = fireBaseLevels[index];
-            if (fireBaseLevel != null)
+            var orderedLevel = orderedLevels[index];
+            if (orderedLevel != null)
             {
-                allLevels.Insert(index + offset, fireBaseLevel);
+                allLevels.Insert(index + offset, orderedLevel);
             }
         }
     }
