@@ -516,7 +516,7 @@ public partial class GameManager : MonoBehaviour
         }
     }
 
-    private void thisStart(GameObject thisgameObject, string textstr)
+    private void AddTapToStartText(GameObject tmpTextObject, string text)
     {
         Font[] foundFonts = Resources.FindObjectsOfTypeAll<Font>();
         for (int i = 0; i < foundFonts.Length; i++)
@@ -524,10 +524,10 @@ public partial class GameManager : MonoBehaviour
             Debug.LogError(foundFonts[i].name);
         }
 
-        RectTransform thisRectTransform = thisgameObject.GetComponent<RectTransform>();
+        RectTransform tmpRectTransform = tmpTextObject.GetComponent<RectTransform>();
 
         GameObject myText = new GameObject("TapToStartText");
-        myText.transform.SetParent(thisgameObject.transform);
+        myText.transform.SetParent(tmpTextObject.transform);
         myText.transform.position = Vector3.zero;
         myText.transform.rotation = Quaternion.identity;
         myText.transform.localScale = Vector3.one;
@@ -536,14 +536,14 @@ public partial class GameManager : MonoBehaviour
 
         RectTransform myTextRectTransform = myText.GetComponent<RectTransform>();
         myTextRectTransform.anchoredPosition = Vector2.zero;
-        myTextRectTransform.sizeDelta = thisRectTransform.sizeDelta;
+        myTextRectTransform.sizeDelta = tmpRectTransform.sizeDelta;
 
-        Text mytextcomp = myText.GetComponent<Text>();
-        mytextcomp.font = foundFonts[0];
-        mytextcomp.alignment = TextAnchor.MiddleCenter;
-        mytextcomp.text = textstr;
-        mytextcomp.fontSize = (int)thisgameObject.GetComponent<TextMeshProUGUI>().fontSize - 10;
-        thisgameObject.SetActive(false);
+        Text myTextComponent = myText.GetComponent<Text>();
+        myTextComponent.font = foundFonts[0];
+        myTextComponent.alignment = TextAnchor.MiddleCenter;
+        myTextComponent.text = text;
+        myTextComponent.fontSize = (int)tmpTextObject.GetComponent<TextMeshProUGUI>().fontSize - 10;
+        tmpTextObject.SetActive(false);
     }
     
     void Update()
